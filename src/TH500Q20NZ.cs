@@ -1,0 +1,431 @@
+namespace VMeterTools
+{
+    /// <summary>
+    /// 51系列高频充电,Modbus 协议,直控版
+    /// </summary>
+    public class TH500Q20NZ : ModbusDevice
+    {
+
+        /// <summary>
+        /// Every register is added to the map with value 0 here, so every getter reads 0 (or 0.0)
+        /// until the map is filled from the device.
+        /// </summary>
+        public TH500Q20NZ()
+        {
+            this.Name = "TH500Q20NZ";
+            this.SetMemeryMap();
+        }
+        /// <summary>
+        /// Registers 0 to 7 are the only keys added. Any other address indexed from this class's
+        /// map would not be found.
+        /// </summary>
+        protected void SetMemeryMap()
+        {
+            this.SlaveID = 1;
+            this.Enable = true;
+            // Registers 0 to 4, 6 and 7 hold the value times ten. The getters divide by 10, so a
+            // raw 2205 reads as 220.5.
+            this.MemeryMap.Add(0, 0);  //充电电压设定值 //裸值，需要处理10成倍，记录字，可读写。
+            this.MemeryMap.Add(1, 0);  //充电电流设定值 同上
+            this.MemeryMap.Add(2, 0);  //充电电流下限 同上
+            this.MemeryMap.Add(3, 0);  //充电电压上限 同上
+            this.MemeryMap.Add(4, 0);  //充电电压下限 同上
+            this.MemeryMap.Add(5, 0);  //状态字 可读写
+            this.MemeryMap.Add(6, 0);  //浮充电压
+            this.MemeryMap.Add(7, 0);  //均充电压
+        }
+        /// <summary>
+        /// 充电电压设定值
+        /// </summary>
+        public float ChargingVoltage 
+        {
+            // The double cast is only to float. For example, raw 535 returns 53.5.
+            get {
+                return (float)(float)this.MemeryMap[0]/10.0f;
+            }
+            // The float is cast straight to short, which drops the fraction, and the setter
+            // applies no factor of 10. Getter and setter therefore do not round-trip: setting 53.5
+            // writes 53, which then reads back as 5.3.
+            set {
+                this.UpDateData(0, (short)value);
+            }
+        }
+        /// <summary>
+        /// 充电电流设定值
+        /// </summary>
+        public float ChargingCurrent
+        {
+            get
+            {
+                return (float)(float)this.MemeryMap[1] / 10.0f;
+            }
+            set
+            {
+                // Same as ChargingVoltage: the value is truncated and written unscaled.
+                this.UpDateData(1, (short)value);
+            }
+        }
+        /// <summary>
+        ///  充电电流下限值
+        /// </summary>
+        public float ChargingCurrentLowLimit
+        {
+            get
+            {
+                // Dividing by 10.00f is the same as dividing by 10.0f.
+                return (float)(float)this.MemeryMap[2] / 10.00f;
+            }
+            set
+            {
+                this.UpDateData(2, (short)value);
+            }
+        }
+        /// <summary>
+        ///  充电电压上限
+        /// </summary>
+        public float ChargingVoltageUpLimit
+        {
+            get
+            {
+                return ((float)this.MemeryMap[3]) / 10.0f;
+            }
+            set
+            {
+                this.UpDateData(3, (short)value);
+            }
+        }
+        /// <summary>
+        /// 充电电压下限
+        /// </summary>
+        public float ChargingVoltageLowLimit
+        {
+            get
+            {
+                return (float)(float)this.MemeryMap[4] / 10.0f;
+            }
+            set
+            {
+                this.UpDateData(4, (short)value);
+            }
+        }
+        /// <summary>
+        /// 充电机状态字
+        /// </summary>
+        public ushort ChargerStatusWord
+        {
+            // The raw word is reinterpreted as 16 bits without sign, so a stored -1 reads as
+            // 0xFFFF.
+            get
+            {
+                return (ushort)this.MemeryMap[5];
+            }
+           set
+            {
+                // The cast back to short keeps all 16 bits, so 0x8000 is sent as -32768.
+                this.UpDateData(5, (short)value);
+            }
+        }
+        /// <summary>
+        /// Bit 0 of the status word. Its own comment labels it the power-on setting.
+        /// </summary>
+        public bool Bit0
+        {
+            get
+            {
+                bool r=false;
+                ushort test=(ushort)this.MemeryMap[5];
+                ushort addNum0=(ushort)(test&1);   //开机设置
+                if(addNum0==1)
+                {
+                    r=true;
+                }
+                return r;
+            }
+            // This is a read-modify-write on the last value held in the map for register 5, so the
+            // other 15 bits are sent back unchanged. If the map is stale, those stale bits are
+            // written too.
+            set
+            {
+                ushort OldValue =(ushort)this.MemeryMap[5];
+                ushort NewValue=OldValue;
+                if (value)
+                {
+                    NewValue = (ushort)(1 | OldValue);
+                }
+                else
+                {
+                    // 0xFFFE clears only bit 0. For example, 0x0003 becomes 0x0002.
+                    NewValue = (ushort)((0xfffe) & OldValue);
+                }
+                this.UpDateData(5, (short)NewValue);
+            }
+        }
+        /// <summary>
+        /// Bits 1 to 15 are read-only views of register 5. Each one tests a single mask against the
+        /// cached word.
+        /// </summary>
+        public bool Bit1
+        {
+            get
+            {
+                bool r = false;
+                ushort test = (ushort)this.MemeryMap[5];
+                // The test `== 2` works only because the mask has a single bit set, so the result
+                // is either 0 or the mask itself.
+                ushort addNum0 = (ushort)(test & 2);
+                if (addNum0 == 2)
+                {
+                    r = true;
+                }
+                return r;
+            }
+        }
+        public bool Bit2
+        {
+            get
+            {
+                bool r = false;
+                ushort test = (ushort)this.MemeryMap[5];
+                ushort addNum0 = (ushort)(test & 4);
+                if (addNum0 == 4)
+                {
+                    r = true;
+                }
+                return r;
+            }
+        }
+        public bool Bit3
+        {
+            get
+            {
+                bool r = false;
+                ushort test = (ushort)this.MemeryMap[5];
+                ushort addNum0 = (ushort)(test & 8);
+                if (addNum0 == 8)
+                {
+                    r = true;
+                }
+                return r;
+            }
+        }
+        public bool Bit4
+        {
+            get
+            {
+                bool r = false;
+                ushort test = (ushort)this.MemeryMap[5];
+                ushort addNum0 = (ushort)(test & 0x10);
+                if (addNum0 == 0x10)
+                {
+                    r = true;
+                }
+                return r;
+            }
+        }
+        public bool Bit5
+        {
+            get
+            {
+                bool r = false;
+                ushort test = (ushort)this.MemeryMap[5];
+                ushort addNum0 = (ushort)(test & 0x20);
+                if (addNum0 == 0x20)
+                {
+                    r = true;
+                }
+                return r;
+            }
+        }
+        public bool Bit6
+        {
+            get
+            {
+                bool r = false;
+                ushort test = (ushort)this.MemeryMap[5];
+                ushort addNum0 = (ushort)(test & 0x40);
+                if (addNum0 == 0x40)
+                {
+                    r = true;
+                }
+                return r;
+            }
+        }
+        public bool Bit7
+        {
+            get
+            {
+                bool r = false;
+                ushort test = (ushort)this.MemeryMap[5];
+                ushort addNum0 = (ushort)(test & 0x80);
+                if (addNum0 == 0x80)
+                {
+                    r = true;
+                }
+                return r;
+            }
+        }
+        public bool Bit8
+        {
+            get
+            {
+                bool r = false;
+                ushort test = (ushort)this.MemeryMap[5];
+                ushort addNum0 = (ushort)(test & 0x100);
+                if (addNum0 == 0x100)
+                {
+                    r = true;
+                }
+                return r;
+            }
+        }
+        public bool Bit9
+        {
+            get
+            {
+                bool r = false;
+                ushort test = (ushort)this.MemeryMap[5];
+                ushort addNum0 = (ushort)(test & 0x200);
+                if (addNum0 == 0x200)
+                {
+                    r = true;
+                }
+                return r;
+            }
+        }
+        public bool Bit10
+        {
+            get
+            {
+                bool r = false;
+                ushort test = (ushort)this.MemeryMap[5];
+                ushort addNum0 = (ushort)(test & 0x400);
+                if (addNum0 == 0x400)
+                {
+                    r = true;
+                }
+                return r;
+            }
+        }
+        public bool Bit11
+        {
+            get
+            {
+                bool r = false;
+                ushort test = (ushort)this.MemeryMap[5];
+                ushort addNum0 = (ushort)(test & 0x800);
+                if (addNum0 == 0x800)
+                {
+                    r = true;
+                }
+                return r;
+            }
+        }
+        public bool Bit12
+        {
+            get
+            {
+                bool r = false;
+                ushort test = (ushort)this.MemeryMap[5];
+                ushort addNum0 = (ushort)(test & 0x1000);
+                if (addNum0 == 0x1000)
+                {
+                    r = true;
+                }
+                return r;
+            }
+        }
+        public bool Bit13
+        {
+            get
+            {
+                bool r = false;
+                ushort test = (ushort)this.MemeryMap[5];
+                ushort addNum0 = (ushort)(test & 0x2000);
+                if (addNum0 == 0x2000)
+                {
+                    r = true;
+                }
+                return r;
+            }
+        }
+        public bool Bit14
+        {
+            get
+            {
+                bool r = false;
+                ushort test = (ushort)this.MemeryMap[5];
+                ushort addNum0 = (ushort)(test & 0x4000);
+                if (addNum0 == 0x4000)
+                {
+                    r = true;
+                }
+                return r;
+            }
+        }
+        /// <summary>
+        /// Bit 15 is the sign bit of the stored short. The ushort cast keeps it at 0x8000.
+        /// </summary>
+        public bool Bit15
+        {
+            get
+            {
+                bool r = false;
+                ushort test = (ushort)this.MemeryMap[5];
+                ushort addNum0 = (ushort)(test & 0x8000);
+                if (addNum0 == 0x8000)
+                {
+                    r = true;
+                }
+                return r;
+            }
+        }
+
+        /// <summary>
+        ///  浮充电压
+        /// </summary>
+        public float FloatingChargeingVoltage
+        {
+            get
+            {
+                return (float)this.MemeryMap[6] / 10.0f;
+            }
+            set
+            {
+                // Like the other setpoint setters, this writes the truncated value without the
+                // factor of 10.
+                this.UpDateData(6, (short)value);
+            }
+        }
+        /// <summary>
+        /// 均充电压
+        /// </summary>
+        public float AverageChargingVoltage
+        {
+            get
+            {
+                return (float)this.MemeryMap[7] / 10.0f;
+            }
+            set
+            {
+                this.UpDateData(7, (short)value);
+            }
+        }
+
+        /// <summary>
+        /// 充电机开机
+        /// </summary>
+        public  void PowerOn()
+        {
+              this.ChargerStatusWord  =0;
+        }
+
+        /// <summary>
+        /// 充电机关机
+        /// </summary>
+        public void PowerOff()
+        {
+            this.ChargerStatusWord  =1;
+        }
+      
+    }
+}
