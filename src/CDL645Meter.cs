@@ -176,12 +176,13 @@ namespace VMeterTools
             int DISPLAYP = buff[3] + 1 + 1;
             // Rejects frames too short to hold the two checksum bytes, so the index below cannot
             // go out of range.
-            if (DISPLAYP + 2 >= buff.Length)
+            if (DISPLAYP + 3 >= buff.Length)
             {
                 return -1;
             }
-            // Checksum is little-endian: low byte at DISPLAYP+1, high byte at DISPLAYP+2.
-            int ByteLen = (buff[DISPLAYP + 2] << 8) + buff[DISPLAYP + 1];
+            // Checksum is little-endian, right after the summed bytes: low byte at DISPLAYP+2,
+            // high byte at DISPLAYP+3.
+            int ByteLen = (buff[DISPLAYP + 3] << 8) + buff[DISPLAYP + 2];
             for (int i = 0; i < DISPLAYP; i++)
             {
                 CheckSum += buff[i + 2];
