@@ -281,7 +281,7 @@ namespace VMeterTools
         public Byte GetResponseFc3(Byte[] response, ref Int16[] values)
         {
             int i;
-            int Length = (response.Length - 6) / 2;
+            int Length = (response.Length - 5) / 2;
 
             for (i = 0; i < Length; i++)
             {

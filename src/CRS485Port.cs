@@ -211,12 +211,26 @@ namespace VMeterTools
                     CommTrace.ComTrace.WriteLine(String.Format("接收：校验正确！"));
                 }
             }
+            else if (CheckResponse(retMessage) && retMessage[1] == 0x03)
+            {
+                Int16[] values = new Int16[(retMessage.Length - 5) / 2];
+                GetResponseFc3(retMessage, ref values);
+                foreach (ModbusDevice device in deviceList)
+                {
+                    if (device.SlaveID == retMessage[0])
+                    {
+                        for (int i = 0; i < values.Length; i++)
+                            device.DataUpDate((UInt16)(GetFrameAddr() + i), values[i]);
+                    }
+                }
+            }
 
         }
 
         public void ClearDeviceList()
         {
             pollList.Clear();
+            deviceList.Clear();
             sendQueue.Clear();
             ReSendMailBox = "";
             ResponseErrCounter=0;
@@ -235,6 +249,7 @@ namespace VMeterTools
         public void AddDevice(ModbusDevice device)
         {
             device.SendDataEvent += new ModbusDevice.SendEventHandler(SendDataEvent);
+            deviceList.Add(device);
             if (device.SlaveID != 255)  //不是广播地址
             {
                 string strSent = "";
@@ -423,6 +438,11 @@ namespace VMeterTools
         //判断Mail里面是否有这个设备
         public int IsHere(int stationID)
         {
+            for (int i = 0; i < pollList.Count; i++)
+            {
+                if (pollList[i].SlaveID == stationID)
+                    return i;
+            }
             return -1;
         }
 
