@@ -140,7 +140,7 @@ namespace VMeterTools
         //type：FC码
         //start：寄存器地址
         //registers:待传输数据
-        private void BuildMessage(Byte address, Byte type, UInt16 start, UInt16 registers, ref Byte[] message)
+        protected void BuildMessage(Byte address, Byte type, UInt16 start, UInt16 registers, ref Byte[] message)
         {
             //在通讯帧缓冲器中填入设备地址
             message[0] = address;

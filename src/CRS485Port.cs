@@ -241,8 +241,21 @@ namespace VMeterTools
         }
 
 
+        //写单个寄存器：FC6帧排入发送队列
         private void SendDataEvent(object sender, SendEventArgs e)
         {
+            Byte[] message = new Byte[8];
+            BuildMessage((Byte)e.slaveID, 0x06, (UInt16)e.addr, (UInt16)e.value, ref message);
+            string SentStr = "";
+            for (int i = 0; i < message.Length; i++)
+            {
+                SentStr += String.Format("{0:x2} ", message[i]);
+            }
+            MailBox Mail = new MailBox();
+            Mail.SlaveID = e.slaveID;
+            Mail.Sent = SentStr;
+            Mail.ReSentCount = 0;
+            sendQueue.Enqueue(Mail);
         }
 
         //添加DevicMethos

@@ -43,11 +43,10 @@ namespace VMeterTools
             get {
                 return (float)(float)this.MemeryMap[0]/10.0f;
             }
-            // The float is cast straight to short, which drops the fraction, and the setter
-            // applies no factor of 10. Getter and setter therefore do not round-trip: setting 53.5
-            // writes 53, which then reads back as 5.3.
+            // The setter writes the value times ten, rounded to the nearest whole number, so
+            // setting 53.5 writes 535, which reads back as 53.5.
             set {
-                this.UpDateData(0, (short)value);
+                this.UpDateData(0, (short)System.Math.Round(value * 10));
             }
         }
         /// <summary>
@@ -61,8 +60,8 @@ namespace VMeterTools
             }
             set
             {
-                // Same as ChargingVoltage: the value is truncated and written unscaled.
-                this.UpDateData(1, (short)value);
+                // Same as ChargingVoltage: the value is written times ten, rounded.
+                this.UpDateData(1, (short)System.Math.Round(value * 10));
             }
         }
         /// <summary>
@@ -77,7 +76,7 @@ namespace VMeterTools
             }
             set
             {
-                this.UpDateData(2, (short)value);
+                this.UpDateData(2, (short)System.Math.Round(value * 10));
             }
         }
         /// <summary>
@@ -91,7 +90,7 @@ namespace VMeterTools
             }
             set
             {
-                this.UpDateData(3, (short)value);
+                this.UpDateData(3, (short)System.Math.Round(value * 10));
             }
         }
         /// <summary>
@@ -105,7 +104,7 @@ namespace VMeterTools
             }
             set
             {
-                this.UpDateData(4, (short)value);
+                this.UpDateData(4, (short)System.Math.Round(value * 10));
             }
         }
         /// <summary>
@@ -391,9 +390,8 @@ namespace VMeterTools
             }
             set
             {
-                // Like the other setpoint setters, this writes the truncated value without the
-                // factor of 10.
-                this.UpDateData(6, (short)value);
+                // Like the other setpoint setters, this writes the value times ten, rounded.
+                this.UpDateData(6, (short)System.Math.Round(value * 10));
             }
         }
         /// <summary>
@@ -407,7 +405,7 @@ namespace VMeterTools
             }
             set
             {
-                this.UpDateData(7, (short)value);
+                this.UpDateData(7, (short)System.Math.Round(value * 10));
             }
         }
 
