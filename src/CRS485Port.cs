@@ -481,6 +481,9 @@ namespace VMeterTools
         //关闭端口
         public void CloseRS485Port()
         {
+            Close();
+            TimeOutStop();
+            portActived = false;
         }
 
         public void StartThread()
