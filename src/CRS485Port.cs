@@ -215,12 +215,13 @@ namespace VMeterTools
             {
                 Int16[] values = new Int16[(retMessage.Length - 5) / 2];
                 GetResponseFc3(retMessage, ref values);
+                int addr = GetFrameAddr();
                 foreach (ModbusDevice device in deviceList)
                 {
                     if (device.SlaveID == retMessage[0])
                     {
                         for (int i = 0; i < values.Length; i++)
-                            device.DataUpDate((UInt16)(GetFrameAddr() + i), values[i]);
+                            device.DataUpDate((UInt16)(addr + i), values[i]);
                     }
                 }
             }
