@@ -188,26 +188,25 @@ namespace VMeterTools
              */
             if (retMessage.Length >= 16 && retMessage[0] == 0xa5 && retMessage[1] == 0xa6)
             {
-                nPitchAngle = (UInt32)retMessage[6] << 16;
-                nPitchAngle += (UInt32)retMessage[5] << 8;
-                nPitchAngle += retMessage[4];
-
-                ucPitchState = retMessage[7];
-                ucPitchErrCode = retMessage[8];
-
-                nPositionAngle = (UInt32)retMessage[11] << 16;
-                nPositionAngle += (UInt32)retMessage[10] << 8;
-                nPositionAngle += retMessage[9];
-
-                ucPositionState = retMessage[12];
-                ucPositionErrCode = retMessage[13];
-
-                AckCounter = retMessage[14];
-                BlindCounter = retMessage[15];
-                // Fields are stored before the checksum is checked, so a frame with a bad checksum
-                // still updates the angles and states; the result only decides the trace line.
+                // A frame with a bad checksum is dropped and leaves the angles and states as they were.
                 if (CheckFrame(retMessage) == 0)
                 {
+                    nPitchAngle = (UInt32)retMessage[6] << 16;
+                    nPitchAngle += (UInt32)retMessage[5] << 8;
+                    nPitchAngle += retMessage[4];
+
+                    ucPitchState = retMessage[7];
+                    ucPitchErrCode = retMessage[8];
+
+                    nPositionAngle = (UInt32)retMessage[11] << 16;
+                    nPositionAngle += (UInt32)retMessage[10] << 8;
+                    nPositionAngle += retMessage[9];
+
+                    ucPositionState = retMessage[12];
+                    ucPositionErrCode = retMessage[13];
+
+                    AckCounter = retMessage[14];
+                    BlindCounter = retMessage[15];
                     CommTrace.ComTrace.WriteLine(String.Format("接收：校验正确！"));
                 }
             }

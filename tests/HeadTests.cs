@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Threading;
 using Xunit;
 
 namespace VMeterTools.Tests
@@ -130,6 +131,16 @@ namespace VMeterTools.Tests
                     Assert.Equal(4, port.ucPositionState);
                     Assert.Equal(5, port.ucPositionErrCode);
                     Assert.Equal(6, port.AckCounter);
+
+                    // A frame with a wrong sum changes nothing; the short frame after it shows it was read.
+                    Byte[] wrong = StatusFrame(1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1);
+                    wrong[17] ^= 0xff;
+                    line.Write(wrong);
+                    Thread.Sleep(60);   // the line falls quiet between frames
+                    line.Write(new Byte[] { 0, 0 });
+                    Line.WaitFor(() => port.DataLength == 2);
+                    Assert.Equal(0x123456u, port.nPitchAngle);
+                    Assert.Equal(7, port.BlindCounter);
                 }
                 finally
                 {
