@@ -237,7 +237,7 @@ namespace VMeterTools
 
             timeTick = 0;
 
-            TimeOut.Stop();
+            TimeOutStop();
         }
 
 
@@ -334,12 +334,19 @@ namespace VMeterTools
         public void TimeOutStart()
         {
             DevicePortStatus = "Begining";
+            // BusinessStop disposes the timer; a later start makes it anew.
+            if (TimeOut == null)
+            {
+                TimeOut = new System.Timers.Timer(100);
+                TimeOut.Elapsed += new ElapsedEventHandler(TimeOut_Elapsed);
+            }
             TimeOut.Start();
         }
 
         public void TimeOutStop()
         {
-            TimeOut.Stop();
+            if (TimeOut != null)
+                TimeOut.Stop();
         }
 
         //发送一个命令,从消息队列发送一个Mail，或者进行轮询
