@@ -225,7 +225,7 @@ namespace VMeterTools
         public void TransmitData(Byte[] message,int Length)
         {
             //发送数据
-            m_Serial.SendData(message, message.Length);
+            m_Serial.SendData(message, Length);
         }
 
         //发送Fc3
