@@ -34,6 +34,24 @@ namespace VMeterTools.Tests
         }
 
         [Fact]
+        public void ChargerSetpointsWriteTenths()
+        {
+            CRS485Port port = new CRS485Port(43, "9600");
+            TH500Q20NZ charger = new TH500Q20NZ();
+            port.AddDevice(charger);
+            charger.ChargingCurrent = 12.3f;
+            charger.ChargingCurrentLowLimit = 0.5f;
+            charger.ChargingVoltageUpLimit = 57.6f;
+            charger.ChargingVoltageLowLimit = 43.2f;
+            charger.FloatingChargeingVoltage = 54.4f;
+            charger.AverageChargingVoltage = 56.4f;
+            string[] sent = new string[6];
+            for (int i = 0; i < 6; i++) sent[i] = port.sendQueue.Dequeue().Sent.Substring(0, 17);
+            Assert.Equal(new[] { "01 06 00 01 00 7b", "01 06 00 02 00 05", "01 06 00 03 02 40",
+                "01 06 00 04 01 b0", "01 06 00 06 02 20", "01 06 00 07 02 34" }, sent);
+        }
+
+        [Fact]
         public void Bit0KeepsTheOtherStatusBits()
         {
             CRS485Port port = new CRS485Port(42, "9600");
