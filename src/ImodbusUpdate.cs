@@ -19,15 +19,4 @@ namespace VMeterTools
         /// <param name="value"></param>
          void UpDateData (ushort addr, short value);
     }
-    /// <summary>
-    /// This holds a message for one slave together with a resend counter and a status. All fields
-    /// are plain value-type or string fields with no validation.
-    /// </summary>
-    public struct MailBox
-    {
-       public int SlaveID;
-       public string Sent;
-       public int ReSentCount;
-       public int Status;
-    }
 }
