@@ -113,9 +113,7 @@ namespace VMeterTools
         // CRC校验
         private void GetCRC(Byte[] message, ref Byte[] CRC)
         {
-            UInt16 CRCFull = (UInt16)0xFFFF;
-            Byte CRCHigh = 0xFF;
-            Byte CRCLow = 0xFF;
+            UInt16 CRCFull = 0xFFFF;
             Byte CRCLSB;
             for (int i = 0; i < (message.Length) - 2; i++)
             {
@@ -130,8 +128,8 @@ namespace VMeterTools
                         CRCFull = (UInt16)(CRCFull ^ 0xA001);
                 }
             }
-            CRC[1] = CRCHigh = (Byte)((CRCFull >> 8) & 0xFF);
-            CRC[0] = CRCLow = (Byte)(CRCFull & 0xFF);
+            CRC[1] = (Byte)((CRCFull >> 8) & 0xFF);
+            CRC[0] = (Byte)(CRCFull & 0xFF);
         }
 
         // 建立一个通讯帧
@@ -536,7 +534,7 @@ namespace VMeterTools
             buff[1] = 0x3c;
             buff[2] = 0x01;	//FC
             buff[3] = 0x05;
-            buff[4] = (Byte)0x90;
+            buff[4] = 0x90;
             buff[5] = 0x00;
             buff[6] = 0x00;
             buff[7] = 0x00;
@@ -572,7 +570,7 @@ namespace VMeterTools
             buff[1] = 0x3c;
             buff[2] = 0x01;	//FC
             buff[3] = 0x05;
-            buff[4] = (Byte)0x9c;
+            buff[4] = 0x9c;
             buff[5] = 0x00;
             buff[6] = 0x00;
             buff[7] = 0x00;

@@ -109,7 +109,7 @@ namespace VMeterTools
             MailBox sendMail = new MailBox();
             if (sendQueue.Count > 0)
             {
-                sendMail = (MailBox)sendQueue.Dequeue();
+                sendMail = sendQueue.Dequeue();
                 sendStr = sendMail.Sent; 
                 ReSendMailBox = sendStr;
                 if (ReSendMailBox.CompareTo("") != 0)
@@ -355,7 +355,7 @@ namespace VMeterTools
             string sendStr = "";
             if (sendQueue.Count > 0)
             {
-                sendStr = ((MailBox)sendQueue.Dequeue()).Sent;
+                sendStr = sendQueue.Dequeue().Sent;
                 ReSendMailBox = sendStr;
                 // A broadcast frame (station 255) gets the counter set to 2.
                 if (GetFrameStationID() == 255)

@@ -39,9 +39,9 @@ namespace VMeterTools
         /// </summary>
         public float ChargingVoltage 
         {
-            // The double cast is only to float. For example, raw 535 returns 53.5.
+            // For example, raw 535 returns 53.5.
             get {
-                return (float)(float)this.MemeryMap[0]/10.0f;
+                return (float)this.MemeryMap[0]/10.0f;
             }
             // The setter writes the value times ten, rounded to the nearest whole number, so
             // setting 53.5 writes 535, which reads back as 53.5.
@@ -56,7 +56,7 @@ namespace VMeterTools
         {
             get
             {
-                return (float)(float)this.MemeryMap[1] / 10.0f;
+                return (float)this.MemeryMap[1] / 10.0f;
             }
             set
             {
@@ -72,7 +72,7 @@ namespace VMeterTools
             get
             {
                 // Dividing by 10.00f is the same as dividing by 10.0f.
-                return (float)(float)this.MemeryMap[2] / 10.00f;
+                return (float)this.MemeryMap[2] / 10.00f;
             }
             set
             {
@@ -100,7 +100,7 @@ namespace VMeterTools
         {
             get
             {
-                return (float)(float)this.MemeryMap[4] / 10.0f;
+                return (float)this.MemeryMap[4] / 10.0f;
             }
             set
             {

@@ -94,7 +94,7 @@ namespace VMeterTools
             {
                 // Bit 15 is masked off before scaling, so the result is never negative. For
                 // example, raw 0x8064 becomes 0x0064 = 100, which reads as 10.0.
-                return  (float)(((ushort)(this.MemeryMap[4]) & 0X7fff) / 10.0f);
+                return (this.MemeryMap[4] & 0X7fff) / 10.0f;
 
             }
            
@@ -190,7 +190,7 @@ namespace VMeterTools
             {
                 byte r = 0;
                 // Only bits 0 to 2 of CableLinkStatus are tested.
-                ushort test = (ushort) this.CableLinkStatus;
+                ushort test = this.CableLinkStatus;
                 ushort tag500g = (ushort)(test & 0x01);
                 // The checks run in order and each later hit overwrites r. So if bit 2 is set the
                 // result is 12 whatever the lower bits are, and if bit 1 is set without bit 2 the
@@ -623,11 +623,8 @@ namespace VMeterTools
         {
             get
             {
-                 // The ushort-to-Int16 cast reinterprets the bits, so 0xFFFF returns -1 and 0x8000
-                 // returns -32768.
-                 ushort test=(ushort)this.MemeryMap[40];
-                 Int16 r=(Int16) test;
-                 return (short)r;
+                // The register is returned signed, so 0xFFFF returns -1 and 0x8000 returns -32768.
+                return this.MemeryMap[40];
             } 
             set
             {
