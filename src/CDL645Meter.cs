@@ -171,21 +171,21 @@ namespace VMeterTools
             {
                 return -1;
             }
-            int DISPLAYP = buff[3] + 1 + 1;
+            int SumLen = buff[3] + 2;
             // Rejects frames too short to hold the two checksum bytes, so the index below cannot
             // go out of range.
-            if (DISPLAYP + 3 >= buff.Length)
+            if (SumLen + 3 >= buff.Length)
             {
                 return -1;
             }
-            // Checksum is little-endian, right after the summed bytes: low byte at DISPLAYP+2,
-            // high byte at DISPLAYP+3.
-            int ByteLen = (buff[DISPLAYP + 3] << 8) + buff[DISPLAYP + 2];
-            for (int i = 0; i < DISPLAYP; i++)
+            // Checksum is little-endian, right after the summed bytes: low byte at SumLen+2,
+            // high byte at SumLen+3.
+            int FrameSum = (buff[SumLen + 3] << 8) + buff[SumLen + 2];
+            for (int i = 0; i < SumLen; i++)
             {
                 CheckSum += buff[i + 2];
             }
-            if (ByteLen != CheckSum)
+            if (FrameSum != CheckSum)
             {
                 return -1;
             }
