@@ -493,13 +493,13 @@ namespace VMeterTools
             portActived = false;
         }
 
-        public void StartThread()
+        public override void StartThread()
         {
             base.StartThread();
             portActived = true;
         }
 
-        public void ClosePort()
+        public override void ClosePort()
         {
             base.ClosePort();
             portActived = false;
