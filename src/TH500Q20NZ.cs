@@ -132,9 +132,9 @@ namespace VMeterTools
             get
             {
                 bool r=false;
-                ushort test=(ushort)this.MemeryMap[5];
-                ushort addNum0=(ushort)(test&1);   //开机设置
-                if(addNum0==1)
+                ushort statusWord=(ushort)this.MemeryMap[5];
+                ushort bit=(ushort)(statusWord&1);   //开机设置
+                if(bit==1)
                 {
                     r=true;
                 }
@@ -168,11 +168,11 @@ namespace VMeterTools
             get
             {
                 bool r = false;
-                ushort test = (ushort)this.MemeryMap[5];
+                ushort statusWord = (ushort)this.MemeryMap[5];
                 // The test `== 2` works only because the mask has a single bit set, so the result
                 // is either 0 or the mask itself.
-                ushort addNum0 = (ushort)(test & 2);
-                if (addNum0 == 2)
+                ushort bit = (ushort)(statusWord & 2);
+                if (bit == 2)
                 {
                     r = true;
                 }
@@ -184,9 +184,9 @@ namespace VMeterTools
             get
             {
                 bool r = false;
-                ushort test = (ushort)this.MemeryMap[5];
-                ushort addNum0 = (ushort)(test & 4);
-                if (addNum0 == 4)
+                ushort statusWord = (ushort)this.MemeryMap[5];
+                ushort bit = (ushort)(statusWord & 4);
+                if (bit == 4)
                 {
                     r = true;
                 }
@@ -198,9 +198,9 @@ namespace VMeterTools
             get
             {
                 bool r = false;
-                ushort test = (ushort)this.MemeryMap[5];
-                ushort addNum0 = (ushort)(test & 8);
-                if (addNum0 == 8)
+                ushort statusWord = (ushort)this.MemeryMap[5];
+                ushort bit = (ushort)(statusWord & 8);
+                if (bit == 8)
                 {
                     r = true;
                 }
@@ -212,9 +212,9 @@ namespace VMeterTools
             get
             {
                 bool r = false;
-                ushort test = (ushort)this.MemeryMap[5];
-                ushort addNum0 = (ushort)(test & 0x10);
-                if (addNum0 == 0x10)
+                ushort statusWord = (ushort)this.MemeryMap[5];
+                ushort bit = (ushort)(statusWord & 0x10);
+                if (bit == 0x10)
                 {
                     r = true;
                 }
@@ -226,9 +226,9 @@ namespace VMeterTools
             get
             {
                 bool r = false;
-                ushort test = (ushort)this.MemeryMap[5];
-                ushort addNum0 = (ushort)(test & 0x20);
-                if (addNum0 == 0x20)
+                ushort statusWord = (ushort)this.MemeryMap[5];
+                ushort bit = (ushort)(statusWord & 0x20);
+                if (bit == 0x20)
                 {
                     r = true;
                 }
@@ -240,9 +240,9 @@ namespace VMeterTools
             get
             {
                 bool r = false;
-                ushort test = (ushort)this.MemeryMap[5];
-                ushort addNum0 = (ushort)(test & 0x40);
-                if (addNum0 == 0x40)
+                ushort statusWord = (ushort)this.MemeryMap[5];
+                ushort bit = (ushort)(statusWord & 0x40);
+                if (bit == 0x40)
                 {
                     r = true;
                 }
@@ -254,9 +254,9 @@ namespace VMeterTools
             get
             {
                 bool r = false;
-                ushort test = (ushort)this.MemeryMap[5];
-                ushort addNum0 = (ushort)(test & 0x80);
-                if (addNum0 == 0x80)
+                ushort statusWord = (ushort)this.MemeryMap[5];
+                ushort bit = (ushort)(statusWord & 0x80);
+                if (bit == 0x80)
                 {
                     r = true;
                 }
@@ -268,9 +268,9 @@ namespace VMeterTools
             get
             {
                 bool r = false;
-                ushort test = (ushort)this.MemeryMap[5];
-                ushort addNum0 = (ushort)(test & 0x100);
-                if (addNum0 == 0x100)
+                ushort statusWord = (ushort)this.MemeryMap[5];
+                ushort bit = (ushort)(statusWord & 0x100);
+                if (bit == 0x100)
                 {
                     r = true;
                 }
@@ -282,9 +282,9 @@ namespace VMeterTools
             get
             {
                 bool r = false;
-                ushort test = (ushort)this.MemeryMap[5];
-                ushort addNum0 = (ushort)(test & 0x200);
-                if (addNum0 == 0x200)
+                ushort statusWord = (ushort)this.MemeryMap[5];
+                ushort bit = (ushort)(statusWord & 0x200);
+                if (bit == 0x200)
                 {
                     r = true;
                 }
@@ -296,9 +296,9 @@ namespace VMeterTools
             get
             {
                 bool r = false;
-                ushort test = (ushort)this.MemeryMap[5];
-                ushort addNum0 = (ushort)(test & 0x400);
-                if (addNum0 == 0x400)
+                ushort statusWord = (ushort)this.MemeryMap[5];
+                ushort bit = (ushort)(statusWord & 0x400);
+                if (bit == 0x400)
                 {
                     r = true;
                 }
@@ -310,9 +310,9 @@ namespace VMeterTools
             get
             {
                 bool r = false;
-                ushort test = (ushort)this.MemeryMap[5];
-                ushort addNum0 = (ushort)(test & 0x800);
-                if (addNum0 == 0x800)
+                ushort statusWord = (ushort)this.MemeryMap[5];
+                ushort bit = (ushort)(statusWord & 0x800);
+                if (bit == 0x800)
                 {
                     r = true;
                 }
@@ -324,9 +324,9 @@ namespace VMeterTools
             get
             {
                 bool r = false;
-                ushort test = (ushort)this.MemeryMap[5];
-                ushort addNum0 = (ushort)(test & 0x1000);
-                if (addNum0 == 0x1000)
+                ushort statusWord = (ushort)this.MemeryMap[5];
+                ushort bit = (ushort)(statusWord & 0x1000);
+                if (bit == 0x1000)
                 {
                     r = true;
                 }
@@ -338,9 +338,9 @@ namespace VMeterTools
             get
             {
                 bool r = false;
-                ushort test = (ushort)this.MemeryMap[5];
-                ushort addNum0 = (ushort)(test & 0x2000);
-                if (addNum0 == 0x2000)
+                ushort statusWord = (ushort)this.MemeryMap[5];
+                ushort bit = (ushort)(statusWord & 0x2000);
+                if (bit == 0x2000)
                 {
                     r = true;
                 }
@@ -352,9 +352,9 @@ namespace VMeterTools
             get
             {
                 bool r = false;
-                ushort test = (ushort)this.MemeryMap[5];
-                ushort addNum0 = (ushort)(test & 0x4000);
-                if (addNum0 == 0x4000)
+                ushort statusWord = (ushort)this.MemeryMap[5];
+                ushort bit = (ushort)(statusWord & 0x4000);
+                if (bit == 0x4000)
                 {
                     r = true;
                 }
@@ -369,9 +369,9 @@ namespace VMeterTools
             get
             {
                 bool r = false;
-                ushort test = (ushort)this.MemeryMap[5];
-                ushort addNum0 = (ushort)(test & 0x8000);
-                if (addNum0 == 0x8000)
+                ushort statusWord = (ushort)this.MemeryMap[5];
+                ushort bit = (ushort)(statusWord & 0x8000);
+                if (bit == 0x8000)
                 {
                     r = true;
                 }

@@ -190,8 +190,8 @@ namespace VMeterTools
             {
                 byte r = 0;
                 // Only bits 0 to 2 of CableLinkStatus are tested.
-                ushort test = this.CableLinkStatus;
-                ushort tag500g = (ushort)(test & 0x01);
+                ushort linkStatus = this.CableLinkStatus;
+                ushort tag500g = (ushort)(linkStatus & 0x01);
                 // The checks run in order and each later hit overwrites r. So if bit 2 is set the
                 // result is 12 whatever the lower bits are, and if bit 1 is set without bit 2 the
                 // result is 6. With none of these bits set, the result is 0.
@@ -199,12 +199,12 @@ namespace VMeterTools
                 {
                     r = 4;
                 }
-                ushort tag2g = (ushort)(test & 0x02);
+                ushort tag2g = (ushort)(linkStatus & 0x02);
                 if (tag2g!=0)               //电缆检测2g   直流馈线对断路器 分闸状态
                 {
                     r = 6;
                 }
-                ushort tag20g = (ushort)(test & 0x04);
+                ushort tag20g = (ushort)(linkStatus & 0x04);
                 if (tag20g!=0)              //电缆检测20g   直流馈线对断路器 合闸状态
                 {
                     r = 12;
@@ -297,8 +297,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)((ushort)(this.MemeryMap[13]) & 0X0001);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.MemeryMap[13] & 0X0001);
+                if (bit != 0)
                 {
                     r = true;
                 }
@@ -311,8 +311,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)((ushort)(this.MemeryMap[13]) & 0X0002);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.MemeryMap[13] & 0X0002);
+                if (bit != 0)
                 {
                     r = true;
                 }
@@ -324,8 +324,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)((ushort)(this.MemeryMap[13]) & 0X0004);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.MemeryMap[13] & 0X0004);
+                if (bit != 0)
                 {
                     r = true;
                 }
@@ -337,8 +337,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)((ushort)(this.MemeryMap[13]) & 0X0008);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.MemeryMap[13] & 0X0008);
+                if (bit != 0)
                 {
                     r = true;
                 }
@@ -350,8 +350,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)((ushort)(this.MemeryMap[13]) & 0X0010);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.MemeryMap[13] & 0X0010);
+                if (bit != 0)
                 {
                     r = true;
                 }
@@ -363,8 +363,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)((ushort)(this.MemeryMap[13]) & 0X0020);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.MemeryMap[13] & 0X0020);
+                if (bit != 0)
                 {
                     r = true;
                 }
@@ -376,8 +376,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)((ushort)(this.MemeryMap[13]) & 0X0040);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.MemeryMap[13] & 0X0040);
+                if (bit != 0)
                 {
                     r = true;
                 }
@@ -389,8 +389,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)((ushort)(this.MemeryMap[13]) & 0X0080);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.MemeryMap[13] & 0X0080);
+                if (bit != 0)
                 {
                     r = true;
                 }
@@ -402,8 +402,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)((ushort)(this.MemeryMap[13]) & 0X0100);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.MemeryMap[13] & 0X0100);
+                if (bit != 0)
                 {
                     r = true;
                 }
@@ -415,8 +415,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)((ushort)(this.MemeryMap[13]) & 0X0200);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.MemeryMap[13] & 0X0200);
+                if (bit != 0)
                 {
                     r = true;
                 }
@@ -428,8 +428,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)((ushort)(this.MemeryMap[13]) & 0X0400);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.MemeryMap[13] & 0X0400);
+                if (bit != 0)
                 {
                     r = true;
                 }
@@ -441,8 +441,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)((ushort)(this.MemeryMap[13]) & 0X0800);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.MemeryMap[13] & 0X0800);
+                if (bit != 0)
                 {
                     r = true;
                 }
@@ -454,8 +454,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)((ushort)(this.MemeryMap[13]) & 0X1000);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.MemeryMap[13] & 0X1000);
+                if (bit != 0)
                 {
                     r = true;
                 }
@@ -467,8 +467,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)((ushort)(this.MemeryMap[13]) & 0X2000);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.MemeryMap[13] & 0X2000);
+                if (bit != 0)
                 {
                     r = true;
                 }
@@ -480,8 +480,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)((ushort)(this.MemeryMap[13]) & 0X4000);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.MemeryMap[13] & 0X4000);
+                if (bit != 0)
                 {
                     r = true;
                 }
@@ -493,8 +493,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)((ushort)(this.MemeryMap[13]) & 0X8000);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.MemeryMap[13] & 0X8000);
+                if (bit != 0)
                 {
                     r = true;
                 }
@@ -658,8 +658,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)(this.WriteMemeryMap[41] & 0X0001);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.WriteMemeryMap[41] & 0X0001);
+                if (bit != 0)
                 {
                     r = true;
                 }
@@ -692,8 +692,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)(this.WriteMemeryMap[41] & 0X0002);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.WriteMemeryMap[41] & 0X0002);
+                if (bit != 0)
                 {
                     r = true;
                 }
@@ -721,8 +721,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)(this.WriteMemeryMap[41] & 0X0004);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.WriteMemeryMap[41] & 0X0004);
+                if (bit != 0)
                 {
                     r = true;
                 }
@@ -749,8 +749,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)(this.WriteMemeryMap[41] & 0X0008);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.WriteMemeryMap[41] & 0X0008);
+                if (bit != 0)
                 {
                     r = true;
                 }
@@ -777,8 +777,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)(this.WriteMemeryMap[41] & 0X0010);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.WriteMemeryMap[41] & 0X0010);
+                if (bit != 0)
                 {
                     r = true;
                 }
@@ -805,8 +805,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)(this.WriteMemeryMap[41] & 0X0020);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.WriteMemeryMap[41] & 0X0020);
+                if (bit != 0)
                 {
                     r = true;
                 }
@@ -833,8 +833,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)(this.WriteMemeryMap[41] & 0X0040);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.WriteMemeryMap[41] & 0X0040);
+                if (bit != 0)
                 {
                     r = true;
                 }
@@ -861,8 +861,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)(this.WriteMemeryMap[41] & 0X0080);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.WriteMemeryMap[41] & 0X0080);
+                if (bit != 0)
                 {
                     r = true;
                 }
@@ -889,8 +889,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)(this.WriteMemeryMap[41] & 0X0100);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.WriteMemeryMap[41] & 0X0100);
+                if (bit != 0)
                 {
                     r = true;
                 }
@@ -917,8 +917,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)(this.WriteMemeryMap[41] & 0X0200);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.WriteMemeryMap[41] & 0X0200);
+                if (bit != 0)
                 {
                     r = true;
                 }
@@ -945,8 +945,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)(this.WriteMemeryMap[41] & 0X0400);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.WriteMemeryMap[41] & 0X0400);
+                if (bit != 0)
                 {
                     r = true;
                 }
@@ -973,8 +973,8 @@ namespace VMeterTools
             get
             {
                 Boolean r = false;
-                ushort addNum0 = (ushort)(this.WriteMemeryMap[41] & 0X0800);
-                if (addNum0 != 0)
+                ushort bit = (ushort)(this.WriteMemeryMap[41] & 0X0800);
+                if (bit != 0)
                 {
                     r = true;
                 }
