@@ -71,8 +71,7 @@ namespace VMeterTools
         {
             get
             {
-                // Dividing by 10.00f is the same as dividing by 10.0f.
-                return (float)this.MemeryMap[2] / 10.00f;
+                return (float)this.MemeryMap[2] / 10.0f;
             }
             set
             {
